@@ -51,6 +51,7 @@ public class GameStat : MonoBehaviour
         Instance.gameStart = gameState;
         transitionAnimator.SetBool("Transit", true);
         yield return new WaitForSeconds(1f);
+        gameReloaded = true;
         Instance.LoadScene("Poka");
         transitionAnimator.SetBool("Transit", false);
     }

@@ -67,5 +67,6 @@ public class OnlineFunctions : MonoBehaviour {
 
     public void OnSignOut()
     {
+        LeaderboardManager.Instance.SignOut();
     }
 }
