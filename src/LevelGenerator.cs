@@ -148,9 +148,9 @@ public class LevelGenerator : MonoBehaviour
     {
         for (int indexInPlatform = 0; indexInPlatform < 16; indexInPlatform++)
         {
-            SetupTile(Tags.midTile, 0, "Platform");
+            SetupTile(Tags.midTile, 0, Tags.platform);
         }
-        SetupTile(Tags.rightTile, 0, "Platform");
+        SetupTile(Tags.rightTile, 0, Tags.platform);
         NextToCurrentLayer();
     }
 
@@ -272,13 +272,13 @@ public class LevelGenerator : MonoBehaviour
         float value = Random.value;
         if (value > 0.5f && lastLight != Tags.evilMidTile)
         {
-            lastLight = "EvilMidTile";
-            lastLightTag = "BadPlatform";
+            lastLight = Tags.evilMidTile;
+            lastLightTag = Tags.badPlatform;
         }
         else if (value < 0.5f || lastLight != Tags.friendlyMidTile)
         {
-            lastLight = "FriendlyMidTile";
-            lastLightTag = "GoodPlatform";
+            lastLight = Tags.friendlyMidTile;
+            lastLightTag = Tags.goodPlatform;
         }
     }
 

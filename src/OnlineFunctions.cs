@@ -17,7 +17,7 @@ public class OnlineFunctions : MonoBehaviour {
 
     private void Awake()
     {
-        IAP_Manager = GameObject.FindWithTag("IAPManager").GetComponent<IAPManager>();
+        IAP_Manager = GameObject.FindWithTag(Tags.IAP_Manager).GetComponent<IAPManager>();
 
         if (instance != null && instance != this)
         {

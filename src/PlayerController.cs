@@ -58,13 +58,13 @@ public class PlayerController : MonoBehaviour {
         SoundController.Instance.playerAudio = GetComponent<AudioSource>();
         raycastCollisionDetection = GetComponent<RaycastController>();
 
-        levelGeneratorScript = GameObject.FindWithTag("GameController").GetComponent<LevelGenerator>();
-        hookPoint = GameObject.FindWithTag("Hook");
+        levelGeneratorScript = GameObject.FindWithTag(Tags.gameController).GetComponent<LevelGenerator>();
+        hookPoint = GameObject.FindWithTag(Tags.hook);
         hookAnimator = hookPoint.GetComponent<Animator>();
         pathPredictor = hookPoint.GetComponent<PathPredictor>();
 
 
-        tempTarget = GameObject.FindWithTag("TempTarget");
+        tempTarget = GameObject.FindWithTag(Tags.tempTarget);
         followPlayerScript = tempTarget.GetComponent<FollowPlayer>();
 
         ropeEndPoint = playerRopeTarget;
@@ -113,12 +113,12 @@ public class PlayerController : MonoBehaviour {
                 canRaycastDetect = false;
                 platform = raycastCollisionDetection.verticalCollisionInfo.collidedGameObject;
 
-                if (platform.transform.tag == "BadPlatform")
+                if (platform.transform.tag == Tags.badPlatform)
                 {
                     SoundController.Instance.PlayLandOnBadPlatform();
                     OnCollisionWithGround(); return;
                 }
-                else if (platform.tag == "GoodPlatform")
+                else if (platform.tag == Tags.goodPlatform)
                 {
                     characterAnimator.SetBool("HasLanded", true);
                     SoundController.Instance.PlayLandOnGoodPlatform();

@@ -71,7 +71,7 @@ public class RaycastController : MonoBehaviour {
 
             if (ray.collider != null)
             {
-                if(ray.collider.tag == "GoodPlatform" || ray.collider.tag == "BadPlatform")
+                if(ray.collider.tag == Tags.goodPlatform || ray.collider.tag == Tags.badPlatform)
                     return new CollisionInfo(true, ray.collider.gameObject, ray.point); 
             }
         }
@@ -96,7 +96,7 @@ public class RaycastController : MonoBehaviour {
 
             if (ray.collider)
             {
-                if (ray.collider.tag == "Ground")
+                if (ray.collider.tag == Tags.ground)
                     return new CollisionInfo(true, ray.collider.gameObject, ray.point);
             }
         }
