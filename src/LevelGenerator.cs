@@ -213,11 +213,11 @@ public class LevelGenerator : MonoBehaviour
         {
             mpCount = mpCount + 1;
         }
-        int mp = (mpCount / 2) + 1;
+        int midPoint = mpCount / 2 + 1;
 
-        for (int loop = (mpCount) + (blnkCount); loop >= 0; loop--)
+        for (int loop = mpCount + blnkCount; loop >= 0; loop--)
         {
-            GenerateTiles(mpCount, blnkCount, mp, index);
+            GenerateTiles(mpCount, blnkCount, midPoint, index);
         }
         StartCoroutine(TransitNewPlatformToGameView(index));
     }
@@ -258,7 +258,7 @@ public class LevelGenerator : MonoBehaviour
         }
         else if (lastTileType == Tags.rightTile)
         {
-            blankCounter = (_blankCounter) - 1;
+            blankCounter = _blankCounter - 1;
             SetupTile(Tags.blank, index, lastLightTag);
         }
         else if (lastTileType == Tags.midTile || lastTileType == Tags.evilMidTile || lastTileType == Tags.friendlyMidTile)
