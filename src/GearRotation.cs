@@ -9,7 +9,7 @@ public class GearRotation : MonoBehaviour
 
     private void Start()
     {
-        if (direction == GearRotation.Direction.Left)
+        if (direction == Direction.Left)
         {
             rotationDir = 1;
         }

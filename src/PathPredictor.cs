@@ -62,17 +62,14 @@ public class PathPredictor : MonoBehaviour
 
         pathRenderer.enabled = true;
         PathData Node = CalculatePathData();
-        Vector3 prevPosition = transform.position;      
         pathRenderer.SetPosition(0, transform.position);
 
-        int i = 0;
-
         nodePosition = new Vector3[resolution + 1];
-        nodePosition[0] = prevPosition;
+        nodePosition[0] = transform.position;
 
-        for(i = 0; i <= resolution; i++)
+        for(int i = 0; i <= resolution; i++)
         {
-            float timePosition = ((float)i / (float)resolution) * Node.time;
+            float timePosition = (float)i / resolution * Node.time;
             Vector3 deltaPosition = Node.initialVelocity * timePosition + Vector3.up * gravity * timePosition * timePosition / 2.0f;
 
             Vector3 eachPosition = transform.position + deltaPosition;
@@ -80,7 +77,6 @@ public class PathPredictor : MonoBehaviour
             nodePosition[i] = eachPosition;
 
             pathRenderer.SetPosition(i, eachPosition);
-            prevPosition = eachPosition;
         }
     }
 

@@ -16,7 +16,7 @@ public class SoundToggle : MonoBehaviour {
         else
             soundStatus = 1;
 
-        isSoundActive = soundStatus == 1 ? true : false;
+        isSoundActive = soundStatus == 1;
 
         soundOn = UIManager.Instance.soundOn;
         soundOff = UIManager.Instance.soundOff;
