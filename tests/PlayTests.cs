@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Jobs 1 to 4 and 9: launch, play, swing and land, death, gears; and the rules they rest on.
+// Launch, play, swing and land, death, gears; and the rules they rest on.
 public class PlayTests
 {
     static Transform Layer(string name)

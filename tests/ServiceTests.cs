@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-// Jobs 5 to 8: ads, the no-ads purchase, the leaderboard and sound; and the branches they rest on.
+// Ads, the no-ads purchase, the leaderboard and sound; and the branches they rest on.
 public class ServiceTests
 {
     static int Count(string text)
